@@ -1,0 +1,446 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+using UnityEngine.Advertisements;
+using System;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Runs the ad flow of the loading scene. It starts Unity Ads and AdMob, shows banners and an
+/// interstitial unless ads are removed, then loads scene 1. Banner views and the interstitial are
+/// static, so every ADManager instance shares them.
+/// </summary>
+public class ADManager : MonoBehaviour
+{
+    private static ADManager _instance;
+    static BannerView Top_LeftbannerView;
+    static BannerView Top_RightbannerView;
+
+    static BannerView Top_LeftLargebannerView;
+    static BannerView Top_RightLargebannerView;
+
+    static BannerView Smartbannerview;
+
+    static InterstitialAd interstitial;
+    private static bool shown;
+
+    [SerializeField] private string AdmobInterstitialId, AdmobBannerIdTop, AdmobBannerIdBottom, AdmobBannerIdLeft, AdmobBannerIdRight, AdmobSmartBannerId,
+          UnityId;
+
+    [SerializeField] private float loadingtime = 6;
+    public static ADManager Instance
+    {
+        get
+        {
+            // Requires an ADManager in a loaded scene. FindObjectOfType returns null otherwise,
+            // and the next line then throws.
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<ADManager>();
+                //Tell unity not to destroy this object when loading a new scene!
+                DontDestroyOnLoad(_instance.gameObject);
+            }
+
+            return _instance;
+        }
+    }
+    // Use this for initialization
+    void Start()
+    {
+
+        // Invoke finds the method by name, so renaming ShowNextLevel stops the scene change
+        // without a compile error. The delay is fixed at this call, and later assignments to
+        // loadingtime do not reschedule it. Invoke counts scaled time, which is why timeScale is
+        // set to 1 just below; at 0 neither scheduled call would fire. With the default of 6,
+        // scene 1 loads after 6 seconds.
+        Invoke("ShowNextLevel", loadingtime);
+        //Set Timeescale to 1.(Only in case it is paused)
+        Time.timeScale = 1;
+        //Prevent Ad controller destroying when Load new scene.
+        DontDestroyOnLoad(this.gameObject);
+        //For unity add
+        InitUnityadd(UnityId.Trim());
+        // Start the Google ad services
+        MobileAds.Initialize("YOUR_ADMOB_APP_ID");
+        //Admob Interstitial
+        RequestInterstitial();
+
+        if (PlayerPrefs.GetInt("Removeads") == 0)
+        {
+            //show smallbanner at TopLeft
+            ShowAdmobSmallBannerAtTopLeft();
+            //Show smallbanner at TopRight
+            ShowAdmobSmallBannerAtTopRight();
+            //Show Largebanner at BottomLeft
+            ShowAdmobLargeBannerAtBottomLeft();
+
+
+            // Schedules the loading interstitial two seconds before the scene change: 6 - 2 = 4
+            // seconds with the default. The interstitial requested above must have loaded by then,
+            // or nothing is shown.
+            Invoke("ShowGameLoading", loadingtime - 2);
+
+        }
+        else
+        {
+            loadingtime = 2;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        if (PlayerPrefs.GetInt("RemoveAD") == 0 && FindObjectsOfType<ADManager>().Length > 1)
+        {
+
+        }
+
+        // An AdMob interstitial shows only once. After a Show sets shown, this polls each frame
+        // until the ad no longer reports loaded, then requests a replacement and clears the flag.
+        if (shown)
+        {
+            if (!interstitial.IsLoaded())
+            {
+                RequestInterstitial();
+                shown = false;
+            }
+        }
+
+
+    }
+
+    public void InitUnityadd(string _unityid)
+    {
+        // Advertisement is static, so an earlier manager may already have started it.
+        if (!Advertisement.isInitialized)
+        {
+            Advertisement.Initialize(_unityid);
+        }
+    }
+
+    private void RequestInterstitial()
+    {
+        // Initialize an InterstitialAd.
+        string value = AdmobInterstitialId;
+        // Replaces the shared interstitial. Every show path dereferences this field, so this must
+        // run before any of them; Start calls it.
+        interstitial = new InterstitialAd(value);
+        // Create an empty ad request.
+        AdRequest request = new AdRequest.Builder().Build();
+        // Load the interstitial with the request.
+        interstitial.LoadAd(request);
+    }
+
+    public static void ShowInterstitial()
+    {
+
+        // PlayerPrefs.GetInt returns 0 for a missing key, so ads show by default.
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            if (interstitial.IsLoaded())
+            {
+                interstitial.Show();
+
+                shown = true;
+
+            }
+            else
+            {
+                print("Ad is not ready to show yet.");
+
+            }
+        }
+
+    }
+
+    #region ADMOB
+
+    public void ShowAdmobSmallBannerAtTopLeft()
+    {
+
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobBannerIdTop;
+
+            // Destroy the previous native view first. Reassigning the static field alone would
+            // leave the old banner on screen with nothing left to remove it.
+            if (Top_LeftbannerView != null)
+            {
+                Top_LeftbannerView.Destroy();
+
+            }
+
+            // Create a new BannerView (sample).
+            Top_LeftbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopLeft);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_LeftbannerView.LoadAd(request);
+        }
+
+    }
+
+    public void ShowAdmobSmallBannerAtTopRight()
+    {
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobBannerIdBottom;
+            if (Top_RightbannerView != null)
+            {
+                Top_RightbannerView.Destroy();
+            }
+
+            // Create a 320x50 banner at the top of the screen.
+            Top_RightbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopRight);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_RightbannerView.LoadAd(request);
+        }
+    }
+
+    public void ShowAdmobLargeBannerAtBottomLeft()
+    {
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobBannerIdLeft;
+            if (Top_LeftLargebannerView != null)
+            {
+                Top_LeftLargebannerView.Destroy();
+            }
+
+            // MediumRectangle is 300x250, far larger than the 320x50 top banners.
+            Top_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_LeftLargebannerView.LoadAd(request);
+        }
+    }
+
+    public void ShowAdmobLargeBannerAtBottomRight()
+    {
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobBannerIdRight;
+            if (Top_RightLargebannerView != null)
+            {
+                Top_RightLargebannerView.Destroy();
+            }
+
+            Top_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_RightLargebannerView.LoadAd(request);
+        }
+
+    }
+
+    public void ShowAdmobLargeBannerAtBottomLeft_AS_Small()
+    {
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+
+            // Shares the Top_LeftLargebannerView slot with the medium rectangle. Calling either
+            // method replaces the other, and HideAdmobLargeBannerAtBottomLeft removes whichever is
+            // current.
+            string value = AdmobBannerIdLeft;
+            if (Top_LeftLargebannerView != null)
+            {
+                Top_LeftLargebannerView.Destroy();
+
+            }
+
+            // Create a 320x50 banner at the bottom of the screen.
+            Top_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_LeftLargebannerView.LoadAd(request);
+        }
+
+    }
+
+    public void ShowAdmobLargeBannerAtBottomRight_AS_Small()
+    {
+
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobBannerIdRight;
+            if (Top_RightLargebannerView != null)
+            {
+
+                Top_RightLargebannerView.Destroy();
+
+            }
+
+            // Create a 320x50 banner at the bottom of the screen.
+            Top_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
+
+            // Create an empty ad request.
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Top_RightLargebannerView.LoadAd(request);
+        }
+
+    }
+
+    public void ShowSmartbanner()
+    {
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
+        {
+            string value = AdmobSmartBannerId;
+            if (Smartbannerview != null)
+            {
+                Smartbannerview.Destroy();
+            }
+
+            // SmartBanner sizes itself to the screen width.
+            Smartbannerview = new BannerView(value, AdSize.SmartBanner, AdPosition.Bottom);
+            AdRequest request = new AdRequest.Builder().Build();
+
+            // Load the banner with the request.
+            Smartbannerview.LoadAd(request);
+        }
+    }
+
+    public void HideAdmobSmallBannerAtTopLeft()
+    {
+        // Hide keeps the view alive, and the next ShowAdmobSmallBannerAtTopLeft call destroys and
+        // rebuilds it. The view must already exist from a Show call.
+        Top_LeftbannerView.Hide();
+    }
+    public void HideAdmobSmallBannerAtTopRight()
+    {
+        Top_RightbannerView.Hide();
+    }
+
+
+    public void HideAdmobLargeBannerAtBottomLeft()
+    {
+        // Destroys the view rather than hiding it. The matching Show method builds a new one.
+        Top_LeftLargebannerView.Destroy();
+    }
+    public void HideAdmobLargeBannerAtBottmRight()
+    {
+        Top_RightLargebannerView.Destroy();
+    }
+
+    public void HideAdmobSmartBanner()
+    {
+        Smartbannerview.Destroy();
+    }
+    #endregion
+
+
+    //Fail Complete Pause Ad display
+    public void howExitFailCompletePauseAd()
+    {
+        // Unity Ads takes priority. Only the AdMob branch sets shown, because only that
+        // interstitial is reloaded in Update.
+        if (Advertisement.IsReady())
+        {
+            Advertisement.Show();
+
+        }
+
+        else if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+            shown = true;
+        }
+    }
+
+    //Showing ad while the game is loading.
+    void ShowGameLoading()
+    {
+        // Checks neither ads-removed preference. Start schedules it only in its ads-enabled
+        // branch.
+        if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+            shown = true;
+        }
+
+
+    }
+
+    public void ShowInterstial()
+    {
+        if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+            shown = true;
+
+        }
+    }
+
+
+    //open for backpress
+    public void backpress()
+    {
+        // Shows regardless of the RemoveAD preference.
+        if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+            shown = true;
+
+        }
+    }
+
+    //reward video and unity rewarded videos
+    public static string zoneId = "rewardedVideo";
+    public void ShowRewardedVideo()
+    {
+        // When no Unity ad is ready, nothing is shown and HandleShowResult is never called.
+        if (Advertisement.IsReady())
+        {
+            ShowOptions options = new ShowOptions();
+            options.resultCallback = HandleShowResult;
+            Advertisement.Show(zoneId, options);
+
+        }
+        else
+        {
+
+        }
+    }
+
+    /// <summary>
+    /// Unity Ads calls this once the rewarded video closes.
+    /// </summary>
+    private void HandleShowResult(ShowResult result)
+    {
+        switch (result)
+        {
+            case ShowResult.Finished:
+
+                break;
+            case ShowResult.Skipped:
+                Debug.Log("The ad was skipped before reaching the end.");
+                break;
+            case ShowResult.Failed:
+                Debug.LogError("The ad failed to be shown.");
+                break;
+        }
+    }
+
+    //Next Scene loading
+    void ShowNextLevel()
+    {
+        // Loads build index 1, so the scene order in the build settings decides what opens next.
+        SceneManager.LoadScene(1);
+    }
+}
