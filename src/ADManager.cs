@@ -47,12 +47,6 @@ public class ADManager : MonoBehaviour
     void Start()
     {
 
-        // Invoke finds the method by name, so renaming ShowNextLevel stops the scene change
-        // without a compile error. The delay is fixed at this call, and later assignments to
-        // loadingtime do not reschedule it. Invoke counts scaled time, which is why timeScale is
-        // set to 1 just below; at 0 neither scheduled call would fire. With the default of 6,
-        // scene 1 loads after 6 seconds.
-        Invoke("ShowNextLevel", loadingtime);
         //Set Timeescale to 1.(Only in case it is paused)
         Time.timeScale = 1;
         //Prevent Ad controller destroying when Load new scene.
@@ -64,7 +58,7 @@ public class ADManager : MonoBehaviour
         //Admob Interstitial
         RequestInterstitial();
 
-        if (PlayerPrefs.GetInt("Removeads") == 0)
+        if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             //show smallbanner at TopLeft
             ShowAdmobSmallBannerAtTopLeft();
@@ -84,6 +78,13 @@ public class ADManager : MonoBehaviour
         {
             loadingtime = 2;
         }
+
+        // Invoke finds the method by name, so renaming ShowNextLevel stops the scene change
+        // without a compile error. Scheduled after the branch above, so it uses the loading time
+        // decided there: scene 1 loads after 6 seconds with ads, 2 with ads removed. Invoke counts
+        // scaled time, which is why timeScale is set to 1 above; at 0 neither scheduled call
+        // would fire.
+        Invoke("ShowNextLevel", loadingtime);
     }
 
     // Update is called once per frame
@@ -366,8 +367,7 @@ public class ADManager : MonoBehaviour
     //Showing ad while the game is loading.
     void ShowGameLoading()
     {
-        // Checks neither ads-removed preference. Start schedules it only in its ads-enabled
-        // branch.
+        // Checks no ads-removed preference itself: Start schedules it only when RemoveAD is 0.
         if (interstitial.IsLoaded())
         {
             interstitial.Show();

@@ -73,4 +73,19 @@ public class AdTests : IDisposable
             "[6.0s] SceneManager: scene 1 loaded, kept: ADManager",
         }, Take());
     }
+
+    [Fact]
+    public void WithAdsRemovedStartShowsNoAdAndLoadsScene1After2Seconds()
+    {
+        PlayerPrefs.SetInt("RemoveAD", 1);
+        Add(nameof(ADManager));
+        Frames(13);
+        Assert.Equal(new[]
+        {
+            "[0.0s] Unity Ads: initialized, game id '1234567'",
+            "[0.0s] AdMob: initialized, app id 'YOUR_ADMOB_APP_ID'",
+            "[0.0s] AdMob interstitial 'AdmobInterstitialId': loaded",
+            "[2.0s] SceneManager: scene 1 loaded, kept: ADManager",
+        }, Take());
+    }
 }
