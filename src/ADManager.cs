@@ -123,8 +123,12 @@ public class ADManager : MonoBehaviour
     {
         // Initialize an InterstitialAd.
         string value = AdmobInterstitialId;
-        // Replaces the shared interstitial. Every show path dereferences this field, so this must
-        // run before any of them; Start calls it.
+        // Replaces the shared interstitial, destroying the old native ad first. Every show path
+        // dereferences this field, so this must run before any of them; Start calls it.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(value);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();

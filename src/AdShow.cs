@@ -81,7 +81,11 @@ public class AdShow : MonoBehaviour
         // Initialize an InterstitialAd.
         string value = AdmobInterstitialId;
         // Every show path reads this field without a null check, so Start must have run before any
-        // of them.
+        // of them. The old native ad is destroyed before the reference is replaced.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(value);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();

@@ -64,5 +64,7 @@ namespace GoogleMobileAds.Api
                 Debug.Log($"AdMob interstitial '{adUnitId}': shown");
             loaded = false;
         }
+
+        public void Destroy() => Debug.Log($"AdMob interstitial '{adUnitId}': destroyed");
     }
 }

@@ -79,6 +79,7 @@ public class AdTests : IDisposable
             "[0.0s] AdMob banner 'AdmobBannerIdBottom' 320x50 at TopRight: shown",
             "[0.0s] AdMob banner 'AdmobBannerIdLeft' 300x250 at BottomLeft: shown",
             "[4.0s] AdMob interstitial 'AdmobInterstitialId': shown",
+            "[4.5s] AdMob interstitial 'AdmobInterstitialId': destroyed",
             "[4.5s] AdMob interstitial 'AdmobInterstitialId': loaded",
             "[6.0s] SceneManager: scene 1 loaded, kept: ADManager",
         }), Take());
@@ -121,8 +122,10 @@ public class AdTests : IDisposable
         {
             "[0.5s] AdMob interstitial 'AdmobInterstitialId': shown",
             "[0.5s] Ad is not ready to show yet.",
+            "[0.5s] AdMob interstitial 'AdmobInterstitialId': destroyed",
             "[0.5s] AdMob interstitial 'AdmobInterstitialId': loaded",
             "[1.0s] AdMob interstitial 'AdmobInterstitialId': shown",
+            "[1.0s] AdMob interstitial 'AdmobInterstitialId': destroyed",
             "[1.0s] AdMob interstitial 'AdmobInterstitialId': loaded",
         }, Take());
     }
