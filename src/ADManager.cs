@@ -15,8 +15,8 @@ public class ADManager : MonoBehaviour
     static BannerView Top_LeftbannerView;
     static BannerView Top_RightbannerView;
 
-    static BannerView Top_LeftLargebannerView;
-    static BannerView Top_RightLargebannerView;
+    static BannerView Bottom_LeftLargebannerView;
+    static BannerView Bottom_RightLargebannerView;
 
     static BannerView Smartbannerview;
 
@@ -213,19 +213,19 @@ public class ADManager : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdLeft;
-            if (Top_LeftLargebannerView != null)
+            if (Bottom_LeftLargebannerView != null)
             {
-                Top_LeftLargebannerView.Destroy();
+                Bottom_LeftLargebannerView.Destroy();
             }
 
             // MediumRectangle is 300x250, far larger than the 320x50 top banners.
-            Top_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_LeftLargebannerView.LoadAd(request);
+            Bottom_LeftLargebannerView.LoadAd(request);
         }
     }
 
@@ -234,18 +234,18 @@ public class ADManager : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdRight;
-            if (Top_RightLargebannerView != null)
+            if (Bottom_RightLargebannerView != null)
             {
-                Top_RightLargebannerView.Destroy();
+                Bottom_RightLargebannerView.Destroy();
             }
 
-            Top_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_RightLargebannerView.LoadAd(request);
+            Bottom_RightLargebannerView.LoadAd(request);
         }
 
     }
@@ -255,24 +255,24 @@ public class ADManager : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
 
-            // Shares the Top_LeftLargebannerView slot with the medium rectangle. Calling either
+            // Shares the Bottom_LeftLargebannerView slot with the medium rectangle. Calling either
             // method replaces the other, and HideAdmobLargeBannerAtBottomLeft removes whichever is
             // current.
             string value = AdmobBannerIdLeft;
-            if (Top_LeftLargebannerView != null)
+            if (Bottom_LeftLargebannerView != null)
             {
-                Top_LeftLargebannerView.Destroy();
+                Bottom_LeftLargebannerView.Destroy();
 
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Top_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_LeftLargebannerView.LoadAd(request);
+            Bottom_LeftLargebannerView.LoadAd(request);
         }
 
     }
@@ -283,21 +283,21 @@ public class ADManager : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdRight;
-            if (Top_RightLargebannerView != null)
+            if (Bottom_RightLargebannerView != null)
             {
 
-                Top_RightLargebannerView.Destroy();
+                Bottom_RightLargebannerView.Destroy();
 
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Top_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_RightLargebannerView.LoadAd(request);
+            Bottom_RightLargebannerView.LoadAd(request);
         }
 
     }
@@ -336,11 +336,11 @@ public class ADManager : MonoBehaviour
     public void HideAdmobLargeBannerAtBottomLeft()
     {
         // Destroys the view rather than hiding it. The matching Show method builds a new one.
-        Top_LeftLargebannerView.Destroy();
+        Bottom_LeftLargebannerView.Destroy();
     }
     public void HideAdmobLargeBannerAtBottmRight()
     {
-        Top_RightLargebannerView.Destroy();
+        Bottom_RightLargebannerView.Destroy();
     }
 
     public void HideAdmobSmartBanner()

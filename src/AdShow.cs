@@ -14,8 +14,8 @@ public class AdShow : MonoBehaviour
     static BannerView Top_LeftbannerView;
     static BannerView Top_RightbannerView;
 
-    static BannerView Top_LeftLargebannerView;
-    static BannerView Top_RightLargebannerView;
+    static BannerView Bottom_LeftLargebannerView;
+    static BannerView Bottom_RightLargebannerView;
 
     static BannerView Smartbannerview;
 
@@ -170,18 +170,18 @@ public class AdShow : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdLeft;
-            if (Top_LeftLargebannerView != null)
+            if (Bottom_LeftLargebannerView != null)
             {
-                Top_LeftLargebannerView.Destroy();
+                Bottom_LeftLargebannerView.Destroy();
             }
 
-            Top_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_LeftLargebannerView.LoadAd(request);
+            Bottom_LeftLargebannerView.LoadAd(request);
         }
     }
 
@@ -190,19 +190,19 @@ public class AdShow : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdRight;
-            if (Top_RightLargebannerView != null)
+            if (Bottom_RightLargebannerView != null)
             {
-                Top_RightLargebannerView.Destroy();
+                Bottom_RightLargebannerView.Destroy();
             }
 
             // MediumRectangle is 300x250.
-            Top_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_RightLargebannerView.LoadAd(request);
+            Bottom_RightLargebannerView.LoadAd(request);
         }
 
     }
@@ -215,20 +215,20 @@ public class AdShow : MonoBehaviour
             string value = AdmobBannerIdLeft;
             // Reuses the medium-rectangle slot. This replaces it, and
             // HideAdmobLargeBannerAtBottomLeft removes either size.
-            if (Top_LeftLargebannerView != null)
+            if (Bottom_LeftLargebannerView != null)
             {
-                Top_LeftLargebannerView.Destroy();
+                Bottom_LeftLargebannerView.Destroy();
 
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Top_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_LeftLargebannerView.LoadAd(request);
+            Bottom_LeftLargebannerView.LoadAd(request);
         }
 
     }
@@ -239,21 +239,21 @@ public class AdShow : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
             string value = AdmobBannerIdRight;
-            if (Top_RightLargebannerView != null)
+            if (Bottom_RightLargebannerView != null)
             {
 
-                Top_RightLargebannerView.Destroy();
+                Bottom_RightLargebannerView.Destroy();
 
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Top_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
-            Top_RightLargebannerView.LoadAd(request);
+            Bottom_RightLargebannerView.LoadAd(request);
         }
 
     }
@@ -291,11 +291,11 @@ public class AdShow : MonoBehaviour
 
     public void HideAdmobLargeBannerAtBottomLeft()
     {
-        Top_LeftLargebannerView.Destroy();
+        Bottom_LeftLargebannerView.Destroy();
     }
     public void HideAdmobLargeBannerAtBottmRight()
     {
-        Top_RightLargebannerView.Destroy();
+        Bottom_RightLargebannerView.Destroy();
     }
 
     public void HideAdmobSmartBanner()
