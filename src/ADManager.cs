@@ -122,14 +122,13 @@ public class ADManager : MonoBehaviour
     private void RequestInterstitial()
     {
         // Initialize an InterstitialAd.
-        string value = AdmobInterstitialId;
         // Replaces the shared interstitial, destroying the old native ad first. Every show path
         // dereferences this field, so this must run before any of them; Start calls it.
         if (interstitial != null)
         {
             interstitial.Destroy();
         }
-        interstitial = new InterstitialAd(value);
+        interstitial = new InterstitialAd(AdmobInterstitialId);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
         // Load the interstitial with the request.
@@ -165,7 +164,6 @@ public class ADManager : MonoBehaviour
 
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdTop;
 
             // Destroy the previous native view first. Reassigning the static field alone would
             // leave the old banner on screen with nothing left to remove it.
@@ -176,7 +174,7 @@ public class ADManager : MonoBehaviour
             }
 
             // Create a new BannerView (sample).
-            Top_LeftbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopLeft);
+            Top_LeftbannerView = new BannerView(AdmobBannerIdTop, AdSize.Banner, AdPosition.TopLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -191,14 +189,13 @@ public class ADManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdBottom;
             if (Top_RightbannerView != null)
             {
                 Top_RightbannerView.Destroy();
             }
 
             // Create a 320x50 banner at the top of the screen.
-            Top_RightbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopRight);
+            Top_RightbannerView = new BannerView(AdmobBannerIdBottom, AdSize.Banner, AdPosition.TopRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -212,14 +209,13 @@ public class ADManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdLeft;
             if (Bottom_LeftLargebannerView != null)
             {
                 Bottom_LeftLargebannerView.Destroy();
             }
 
             // MediumRectangle is 300x250, far larger than the 320x50 top banners.
-            Bottom_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(AdmobBannerIdLeft, AdSize.MediumRectangle, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -233,13 +229,12 @@ public class ADManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdRight;
             if (Bottom_RightLargebannerView != null)
             {
                 Bottom_RightLargebannerView.Destroy();
             }
 
-            Bottom_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(AdmobBannerIdRight, AdSize.MediumRectangle, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -258,7 +253,6 @@ public class ADManager : MonoBehaviour
             // Shares the Bottom_LeftLargebannerView slot with the medium rectangle. Calling either
             // method replaces the other, and HideAdmobLargeBannerAtBottomLeft removes whichever is
             // current.
-            string value = AdmobBannerIdLeft;
             if (Bottom_LeftLargebannerView != null)
             {
                 Bottom_LeftLargebannerView.Destroy();
@@ -266,7 +260,7 @@ public class ADManager : MonoBehaviour
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Bottom_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(AdmobBannerIdLeft, AdSize.Banner, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -282,7 +276,6 @@ public class ADManager : MonoBehaviour
 
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdRight;
             if (Bottom_RightLargebannerView != null)
             {
 
@@ -291,7 +284,7 @@ public class ADManager : MonoBehaviour
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Bottom_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(AdmobBannerIdRight, AdSize.Banner, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -306,14 +299,13 @@ public class ADManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobSmartBannerId;
             if (Smartbannerview != null)
             {
                 Smartbannerview.Destroy();
             }
 
             // SmartBanner sizes itself to the screen width.
-            Smartbannerview = new BannerView(value, AdSize.SmartBanner, AdPosition.Bottom);
+            Smartbannerview = new BannerView(AdmobSmartBannerId, AdSize.SmartBanner, AdPosition.Bottom);
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.

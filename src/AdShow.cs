@@ -79,14 +79,13 @@ public class AdShow : MonoBehaviour
     private void RequestInterstitial()
     {
         // Initialize an InterstitialAd.
-        string value = AdmobInterstitialId;
         // Every show path reads this field without a null check, so Start must have run before any
         // of them. The old native ad is destroyed before the reference is replaced.
         if (interstitial != null)
         {
             interstitial.Destroy();
         }
-        interstitial = new InterstitialAd(value);
+        interstitial = new InterstitialAd(AdmobInterstitialId);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
         // Load the interstitial with the request.
@@ -122,7 +121,6 @@ public class AdShow : MonoBehaviour
 
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdTop;
 
             // Destroy the old native view before replacing the reference, or it stays on screen
             // with no way to remove it.
@@ -133,7 +131,7 @@ public class AdShow : MonoBehaviour
             }
 
             // Create a new BannerView (sample).
-            Top_LeftbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopLeft);
+            Top_LeftbannerView = new BannerView(AdmobBannerIdTop, AdSize.Banner, AdPosition.TopLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -148,14 +146,13 @@ public class AdShow : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdBottom;
             if (Top_RightbannerView != null)
             {
                 Top_RightbannerView.Destroy();
             }
 
             // Create a 320x50 banner at the top of the screen.
-            Top_RightbannerView = new BannerView(value, AdSize.Banner, AdPosition.TopRight);
+            Top_RightbannerView = new BannerView(AdmobBannerIdBottom, AdSize.Banner, AdPosition.TopRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -169,13 +166,12 @@ public class AdShow : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdLeft;
             if (Bottom_LeftLargebannerView != null)
             {
                 Bottom_LeftLargebannerView.Destroy();
             }
 
-            Bottom_LeftLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(AdmobBannerIdLeft, AdSize.MediumRectangle, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -189,14 +185,13 @@ public class AdShow : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdRight;
             if (Bottom_RightLargebannerView != null)
             {
                 Bottom_RightLargebannerView.Destroy();
             }
 
             // MediumRectangle is 300x250.
-            Bottom_RightLargebannerView = new BannerView(value, AdSize.MediumRectangle, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(AdmobBannerIdRight, AdSize.MediumRectangle, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -212,7 +207,6 @@ public class AdShow : MonoBehaviour
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
 
-            string value = AdmobBannerIdLeft;
             // Reuses the medium-rectangle slot. This replaces it, and
             // HideAdmobLargeBannerAtBottomLeft removes either size.
             if (Bottom_LeftLargebannerView != null)
@@ -222,7 +216,7 @@ public class AdShow : MonoBehaviour
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Bottom_LeftLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomLeft);
+            Bottom_LeftLargebannerView = new BannerView(AdmobBannerIdLeft, AdSize.Banner, AdPosition.BottomLeft);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -238,7 +232,6 @@ public class AdShow : MonoBehaviour
 
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobBannerIdRight;
             if (Bottom_RightLargebannerView != null)
             {
 
@@ -247,7 +240,7 @@ public class AdShow : MonoBehaviour
             }
 
             // Create a 320x50 banner at the bottom of the screen.
-            Bottom_RightLargebannerView = new BannerView(value, AdSize.Banner, AdPosition.BottomRight);
+            Bottom_RightLargebannerView = new BannerView(AdmobBannerIdRight, AdSize.Banner, AdPosition.BottomRight);
 
             // Create an empty ad request.
             AdRequest request = new AdRequest.Builder().Build();
@@ -262,14 +255,13 @@ public class AdShow : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("RemoveAD") == 0)
         {
-            string value = AdmobSmartBannerId;
             if (Smartbannerview != null)
             {
                 Smartbannerview.Destroy();
             }
 
             // SmartBanner spans the screen width.
-            Smartbannerview = new BannerView(value, AdSize.SmartBanner, AdPosition.Bottom);
+            Smartbannerview = new BannerView(AdmobSmartBannerId, AdSize.SmartBanner, AdPosition.Bottom);
             AdRequest request = new AdRequest.Builder().Build();
 
             // Load the banner with the request.
